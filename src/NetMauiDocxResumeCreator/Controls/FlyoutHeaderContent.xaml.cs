@@ -1,0 +1,9 @@
+namespace NetMauiDocxResumeCreator.Controls;
+
+public partial class FlyoutHeaderContent : ContentView
+{
+    public FlyoutHeaderContent()
+    {
+        InitializeComponent();
+    }
+}
