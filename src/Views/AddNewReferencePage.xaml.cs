@@ -10,7 +10,7 @@ public partial class AddNewReferencePage : ContentPage
 	{
 		InitializeComponent();
 		BindingContext = viewModel;
-        Title = Strings.EditReference;
+        Title = Strings.AddNewReference;
     }
     #endregion
 }

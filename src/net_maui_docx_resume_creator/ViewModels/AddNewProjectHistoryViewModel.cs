@@ -15,7 +15,6 @@ using Newtonsoft.Json;
 using NetMauiDocxResumeCreator.Constants;
 using NetMauiDocxResumeCreator.Persistent;
 using NetMauiDocxResumeCreator.Persistent.Entities;
-using NetMauiDocxResumeCreator.Services.Localize;
 using NetMauiDocxResumeCreator.Services.Dialog;
 using NetMauiDocxResumeCreator.Services.Navigation;
 

@@ -1,0 +1,11 @@
+namespace NetMauiDocxResumeCreator;
+
+public partial class App : Application
+{
+    public App()
+    {
+        InitializeComponent();
+
+        MainPage = new AppShell();
+    }
+}

@@ -1,0 +1,6 @@
+namespace NetMauiDocxResumeCreator.Helpers;
+
+public static class ServiceHelper
+{
+    public static TService GetService<TService>() => IPlatformApplication.Current.Services.GetService<TService>();
+}

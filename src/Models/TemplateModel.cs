@@ -1,0 +1,6 @@
+namespace NetMauiDocxResumeCreator.Models;
+
+public class TemplateModel
+{
+    public string TemplateFileName { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace NetMauiDocxResumeCreator.Persistent.Entities;
+
+public interface IEntity
+{
+    int Id { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace NetMauiDocxResumeCreator.Resources.Strings;
+
+// The type behind AppResource.resx (used as IStringLocalizer<AppResource>).
+public class AppResource
+{
+}

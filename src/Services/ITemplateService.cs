@@ -1,0 +1,8 @@
+using NetMauiDocxResumeCreator.Models;
+
+namespace NetMauiDocxResumeCreator.Services;
+
+public interface ITemplateService
+{
+    IEnumerable<TemplateModel> GetTemplates();
+}

@@ -1,0 +1,5 @@
+namespace NetMauiDocxResumeCreator.Services.Storage;
+
+public class XmlStorageService : IXmlStorageService
+{
+}

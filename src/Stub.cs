@@ -1,0 +1,6 @@
+namespace NetMauiDocxResumeCreator;
+
+public static class Stub
+{
+    public static bool IsRenewDatabase = false;
+}
