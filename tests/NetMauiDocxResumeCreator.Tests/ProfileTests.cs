@@ -260,6 +260,27 @@ public class ProfileTests
         Assert.Equal(Tree(sample), Tree(imported));
     }
 
+    // Shared again after the profile got shorter, the file holds the new profile only (no bytes left from the longer one).
+    [Fact]
+    public void SharingAgainAfterTheProfileGotShorterWritesValidJson()
+    {
+        var (profiles, sample) = OpenProfiles();
+        User.Tap(profiles.ShareCommand, sample);
+        User.WaitFor(() => !Phone.Shared.IsEmpty);
+        User.Tap(profiles.RenameCommand, new object[] { profiles.RenameProfilePage, sample });
+        var rename = User.Page<RenameProfileViewModel>();
+        User.WaitFor(() => rename.ProfileName == "Sample");
+        rename.DesirePosition = "QA";
+        User.Tap(rename.SaveCommand);
+        User.WaitFor(() => User.Repository<ProfileModel>().GetItemAsync(sample.Id).Result.DesirePosition == "QA");
+
+        (profiles, sample) = OpenProfiles(dataFolder: Phone.DataFolder);
+        User.Tap(profiles.ShareCommand, sample);
+        User.WaitFor(() => !Phone.Shared.IsEmpty);
+        var json = File.ReadAllText(Path.Combine(FileSystem.Current.CacheDirectory, "Sample.json"));
+        Assert.Equal("QA", JsonNode.Parse(json)["DesirePosition"].GetValue<string>());
+    }
+
     // Start (a first start, or again on dataFolder), Home → Profiles, and wait for the list of `count` profiles (the first is the sample).
     private static (ProfileViewModel Profiles, ProfileModel Sample) OpenProfiles(int count = 1, string dataFolder = null)
     {

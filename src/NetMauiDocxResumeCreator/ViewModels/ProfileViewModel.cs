@@ -77,7 +77,7 @@ public class ProfileViewModel : ViewModelBase
         {
             var localFilePath = Path.Combine(FileSystem.Current.CacheDirectory, $"{profile.ProfileName}{_profileExtension}");
 
-            using var outputFileStream = File.OpenWrite(localFilePath);
+            using var outputFileStream = File.Create(localFilePath);
             using var streamWriter = new StreamWriter(outputFileStream);
 
             _profileStorageService.SaveFile(streamWriter, profile);
