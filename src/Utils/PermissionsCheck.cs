@@ -2,35 +2,19 @@ namespace NetMauiDocxResumeCreator.Utils;
 
 public static class PermissionsCheck
 {
-    public static async Task<PermissionStatus> CheckAndRequestStorageReadPermission()
-    {
-        PermissionStatus status = await Permissions.CheckStatusAsync<Permissions.StorageRead>();
-        if (status == PermissionStatus.Granted)
-            return status;
-        return await Permissions.RequestAsync<Permissions.StorageRead>();
-    }
+    public static Task<PermissionStatus> CheckAndRequestStorageReadPermission() => CheckAndRequest<Permissions.StorageRead>();
 
-    public static async Task<PermissionStatus> CheckAndRequestPhotosPermission()
-    {
-        PermissionStatus status = await Permissions.CheckStatusAsync<Permissions.Photos>();
-        if (status == PermissionStatus.Granted)
-            return status;
-        return await Permissions.RequestAsync<Permissions.Photos>();
-    }
+    public static Task<PermissionStatus> CheckAndRequestPhotosPermission() => CheckAndRequest<Permissions.Photos>();
 
-    public static async Task<PermissionStatus> CheckAndRequestCameraPermission()
-    {
-        PermissionStatus status = await Permissions.CheckStatusAsync<Permissions.Camera>();
-        if (status == PermissionStatus.Granted)
-            return status;
-        return await Permissions.RequestAsync<Permissions.Camera>();
-    }
+    public static Task<PermissionStatus> CheckAndRequestCameraPermission() => CheckAndRequest<Permissions.Camera>();
 
-    public static async Task<PermissionStatus> CheckAndRequestStorageWritePermission()
+    public static Task<PermissionStatus> CheckAndRequestStorageWritePermission() => CheckAndRequest<Permissions.StorageWrite>();
+
+    private static async Task<PermissionStatus> CheckAndRequest<TPermission>() where TPermission : Permissions.BasePermission, new()
     {
-        PermissionStatus status = await Permissions.CheckStatusAsync<Permissions.StorageWrite>();
+        PermissionStatus status = await Permissions.CheckStatusAsync<TPermission>();
         if (status == PermissionStatus.Granted)
             return status;
-        return await Permissions.RequestAsync<Permissions.StorageWrite>();
+        return await Permissions.RequestAsync<TPermission>();
     }
 }

@@ -147,15 +147,6 @@ namespace Microsoft.Maui.Controls
             }
         }
 
-        public IReadOnlyList<Page> NavigationStack
-        {
-            get
-            {
-                lock (_stack)
-                    return _stack.ToList();
-            }
-        }
-
         public Task GoToAsync(string route) => GoToAsync(route, null);
 
         public Task GoToAsync(string route, IDictionary<string, object> parameters)

@@ -90,8 +90,6 @@ namespace Microsoft.Maui.ApplicationModel.DataTransfer
 
     public class ShareTextRequest : ShareRequestBase
     {
-        public string Text { get; set; }
-
         public string Uri { get; set; }
     }
 
