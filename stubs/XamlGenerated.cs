@@ -9,6 +9,8 @@ namespace NetMauiDocxResumeCreator
     {
         private void InitializeComponent()
         {
+            FlyoutHeader = new Controls.FlyoutHeaderContent();
+            FlyoutFooter = new Controls.FlyoutFooterContent();
             Items.Add(new ShellContent { ContentTemplate = new DataTemplate(typeof(HomePage)) });
             Items.Add(new ShellContent { ContentTemplate = new DataTemplate(typeof(SettingsPage)) });
             Items.Add(new ShellContent { ContentTemplate = new DataTemplate(typeof(HelpPage)) });

@@ -111,13 +111,21 @@ namespace Microsoft.Maui.Controls
         public string QueryId { get; }
     }
 
-    // Shell navigation as MAUI does it: the flyout's current item is the root page, routes push pages created from the app's services.
+    // Shell navigation as MAUI does it: the flyout's current item is the root page, routes push pages created from the app's services,
+    // and ".." goes back to the page below, applying its navigation query again.
     public class Shell : Page
     {
         private readonly List<Page> _stack = new();
+        private readonly Dictionary<Page, IDictionary<string, object>> _queries = new();
+        // MAUI applies the query again before its animated pop, and the caller goes on when the animation is over.
+        private const int PopAnimationMilliseconds = 250;
         private ShellContent _currentItem;
 
         public static Shell Current => Application.Current?.MainPage as Shell;
+
+        public object FlyoutHeader { get; set; }
+
+        public object FlyoutFooter { get; set; }
 
         public IList<ShellContent> Items { get; } = new List<ShellContent>();
 
@@ -130,6 +138,7 @@ namespace Microsoft.Maui.Controls
                 {
                     _currentItem = value;
                     _stack.Clear();
+                    _queries.Clear();
                 }
             }
         }
@@ -154,10 +163,19 @@ namespace Microsoft.Maui.Controls
             _ = CurrentPage;
             if (route == "..")
             {
+                Page back = null;
+                IDictionary<string, object> query = null;
                 lock (_stack)
                     if (_stack.Count > 1)
+                    {
+                        _queries.Remove(_stack[^1]);
                         _stack.RemoveAt(_stack.Count - 1);
-                return Task.CompletedTask;
+                        back = _stack[^1];
+                        _queries.TryGetValue(back, out query);
+                    }
+                if (query != null)
+                    ApplyQuery(back, query);
+                return Task.Delay(PopAnimationMilliseconds);
             }
 
             Type type;
@@ -167,18 +185,25 @@ namespace Microsoft.Maui.Controls
 
             var page = CreatePage(type);
             lock (_stack)
-                _stack.Add(page);
-            if (parameters != null)
             {
-                ApplyQuery(page, parameters);
-                if (page.BindingContext != null)
-                    ApplyQuery(page.BindingContext, parameters);
+                _stack.Add(page);
+                if (parameters != null)
+                    _queries[page] = parameters;
             }
+            if (parameters != null)
+                ApplyQuery(page, parameters);
             return Task.CompletedTask;
         }
 
         private static Page CreatePage(Type type)
             => (Page)ActivatorUtilities.GetServiceOrCreateInstance(IPlatformApplication.Current.Services, type);
+
+        private static void ApplyQuery(Page page, IDictionary<string, object> parameters)
+        {
+            ApplyQuery((object)page, parameters);
+            if (page.BindingContext != null)
+                ApplyQuery(page.BindingContext, parameters);
+        }
 
         private static void ApplyQuery(object target, IDictionary<string, object> parameters)
         {

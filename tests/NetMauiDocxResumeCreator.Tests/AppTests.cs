@@ -1,4 +1,6 @@
+using System.Reflection;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
+using NetMauiDocxResumeCreator.Controls;
 using NetMauiDocxResumeCreator.Services;
 using NetMauiDocxResumeCreator.ViewModels;
 using NetMauiDocxResumeCreator.Views;
@@ -64,6 +66,9 @@ public class AppTests
     {
         User.StartApp();
         var shell = (AppShell)Shell.Current.BindingContext;
+        Assert.IsType<FlyoutHeaderContent>(shell.FlyoutHeader);
+        var footer = Assert.IsType<FlyoutFooterContent>(shell.FlyoutFooter);
+        Assert.Equal("Version 1.0", ((Label)typeof(FlyoutFooterContent).GetField("label", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(footer)).Text);
 
         User.Tap(shell.OpenUrlCommand, shell.Look_at_other_apps_url);
         User.Tap(shell.OpenUrlCommand, shell.App_url);

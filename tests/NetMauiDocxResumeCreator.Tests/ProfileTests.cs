@@ -28,6 +28,23 @@ public class ProfileTests
         var listed = profiles.Profiles.Single(p => p.ProfileName == "Second");
         Assert.Equal("Acme", listed.WorkExperiences.Single().CompanyName);
         Assert.Equal("C#", listed.SectionList.Single().EntryList.Single().Title);
+
+        // Back on the list after a clone or a rename, it is loaded again.
+        User.Tap(profiles.CloneCommand, new object[] { profiles.CloneProfilePage, listed });
+        var clone = User.Page<CloneProfileViewModel>();
+        User.WaitFor(() => clone.DesirePosition == "Tester");
+        clone.ProfileName = "Copy";
+        User.Tap(clone.OKCommand);
+        User.WaitFor(() => Shell.Current.CurrentPage is ProfilesPage && profiles.Profiles.Any(p => p.ProfileName == "Copy"));
+
+        User.Tap(profiles.RenameCommand, new object[] { profiles.RenameProfilePage, listed });
+        var rename = User.Page<RenameProfileViewModel>();
+        User.WaitFor(() => rename.ProfileName == "Second");
+        rename.ProfileName = "Renamed";
+        User.Tap(rename.SaveCommand);
+        User.WaitFor(() => User.Repository<ProfileModel>().GetItemAsync(listed.Id).Result.ProfileName == "Renamed");
+        await Shell.Current.GoToAsync("..");
+        User.WaitFor(() => profiles.Profiles.Any(p => p.ProfileName == "Renamed"));
     }
 
     [Fact]
@@ -193,7 +210,7 @@ public class ProfileTests
         User.Tap(browse.NavigateCommand, pick);
 
         Assert.IsType<CareerObjectivePage>(Shell.Current.CurrentPage);
-        Assert.Equal(pick, objective.CareerObjectives);
+        User.WaitFor(() => objective.CareerObjectives == pick);
         User.Tap(objective.SaveCommand);
         User.WaitFor(() => User.Repository<ProfileModel>().GetItemAsync(sample.Id).Result.CareerObjectives == pick);
     }
