@@ -130,6 +130,36 @@ public class ResumeTests
         Assert.Equal(new[] { mine }, Directory.GetFiles(ResumeFolder));
     }
 
+    // A profile made through Add new has no Skills, Languages, Interests or Achievements section until their pages are opened.
+    [Fact]
+    public async Task GenerateFromANewProfileWithNoSectionPageOpenedWritesResumeAndCoverLetter()
+    {
+        User.StartApp();
+        var home = User.Page<HomeViewModel>();
+        User.Tap(home.TapCommand, home.ProfilesPage);
+        var profiles = User.Page<ProfileViewModel>();
+        User.Tap(profiles.AddNewCommand, profiles.AddNewProfilePage);
+        var add = User.Page<AddNewProfileViewModel>();
+        (add.ProfileName, add.DesirePosition) = ("Bare Person", "Tester");
+        User.Tap(add.SaveCommand);
+        User.WaitFor(() => add.NextCommand.CanExecute(add.ProfileDetailPage));
+        await Shell.Current.GoToAsync("..");
+
+        foreach (var template in new[] { "Single Column.docx", "Two Columns.docx" })
+        {
+            ProfileModel bare = null;
+            User.WaitFor(() => (bare = profiles.Profiles.SingleOrDefault(p => p.ProfileName == "Bare Person")) != null);
+            User.Tap(profiles.GenerateCommand, bare);
+            User.Answer(template, Path.GetFileNameWithoutExtension(template) + " letter");
+            User.Tap(User.Page<TemplateViewModel>().SelectCommand, template);
+            User.WaitFor(() => Shell.Current.CurrentPage is ResumesPage);
+            await Shell.Current.GoToAsync("..");
+
+            Assert.Contains(Strings.SKILL_EX, Text(Path.Combine(ResumeFolder, template)));
+            Assert.True(File.Exists(Path.Combine(ResumeFolder, Path.GetFileNameWithoutExtension(template) + " letter.docx")));
+        }
+    }
+
     private static string ResumeFolder => IPlatformApplication.Current.Services.GetRequiredService<EnviromentService>().GetResumeDirectory();
 
     private static List<string> Skills(ProfileModel profile) => profile.SectionList.Single(s => s.Name == "Skills").EntryList.Select(e => e.Title).ToList();

@@ -257,7 +257,7 @@ namespace NetMauiDocxResumeCreator.Services
                         if (Preferences.Default.Get(Strings.Skill, defaultValue: true))
                         {
                             SectionModel section = profile.SectionList.FirstOrDefault(section => string.Equals(section.Name, "Skills", StringComparison.OrdinalIgnoreCase));
-                            SetSkillData(sdtElement.LastChild, section.EntryList);
+                            SetSkillData(sdtElement.LastChild, section?.EntryList ?? new List<EntryModel>());
                         }
                         else
                         {
@@ -268,7 +268,7 @@ namespace NetMauiDocxResumeCreator.Services
                         if (Preferences.Default.Get(Strings.Skill, defaultValue: true))
                         {
                             SectionModel section = profile.SectionList.FirstOrDefault(section => string.Equals(section.Name, "Skills", StringComparison.OrdinalIgnoreCase));
-                            SetSkillData(sdtElement.LastChild, section.EntryList);
+                            SetSkillData(sdtElement.LastChild, section?.EntryList ?? new List<EntryModel>());
                         }
                         else
                         {
@@ -299,7 +299,7 @@ namespace NetMauiDocxResumeCreator.Services
                         if (Preferences.Default.Get(Strings.Language, defaultValue: true))
                         {
                             SectionModel section = profile.SectionList.FirstOrDefault(section => string.Equals(section.Name, "Languages", StringComparison.OrdinalIgnoreCase));
-                            SetLanguageData(sdtElement.LastChild, section.EntryList);
+                            SetLanguageData(sdtElement.LastChild, section?.EntryList ?? new List<EntryModel>());
                         }
                         else
                         {
@@ -310,7 +310,7 @@ namespace NetMauiDocxResumeCreator.Services
                         if (Preferences.Default.Get(Strings.Language, defaultValue: true))
                         {
                             SectionModel section = profile.SectionList.FirstOrDefault(section => string.Equals(section.Name, "Languages", StringComparison.OrdinalIgnoreCase));
-                            SetLanguageData(sdtElement.LastChild, section.EntryList);
+                            SetLanguageData(sdtElement.LastChild, section?.EntryList ?? new List<EntryModel>());
                         }
                         else
                         {
@@ -341,7 +341,7 @@ namespace NetMauiDocxResumeCreator.Services
                         if (Preferences.Default.Get(Strings.Interest, defaultValue: true))
                         {
                             SectionModel section = profile.SectionList.FirstOrDefault(section => string.Equals(section.Name, "Interests", StringComparison.OrdinalIgnoreCase));
-                            SetInterestData(sdtElement.LastChild, section.EntryList);
+                            SetInterestData(sdtElement.LastChild, section?.EntryList ?? new List<EntryModel>());
                         }
                         else
                         {
@@ -352,7 +352,7 @@ namespace NetMauiDocxResumeCreator.Services
                         if (Preferences.Default.Get(Strings.Interest, defaultValue: true))
                         {
                             SectionModel section = profile.SectionList.FirstOrDefault(section => string.Equals(section.Name, "Interests", StringComparison.OrdinalIgnoreCase));
-                            SetInterestData(sdtElement.LastChild, section.EntryList);
+                            SetInterestData(sdtElement.LastChild, section?.EntryList ?? new List<EntryModel>());
                         }
                         else
                         {
@@ -383,7 +383,7 @@ namespace NetMauiDocxResumeCreator.Services
                         if (Preferences.Default.Get(Strings.Achievement, defaultValue: true))
                         {
                             SectionModel section = profile.SectionList.FirstOrDefault(section => string.Equals(section.Name, "Achievements", StringComparison.OrdinalIgnoreCase));
-                            SetAchievementData(sdtElement.LastChild, section.EntryList);
+                            SetAchievementData(sdtElement.LastChild, section?.EntryList ?? new List<EntryModel>());
                         }
                         else
                         {
@@ -394,7 +394,7 @@ namespace NetMauiDocxResumeCreator.Services
                         if (Preferences.Default.Get(Strings.Achievement, defaultValue: true))
                         {
                             SectionModel section = profile.SectionList.FirstOrDefault(section => string.Equals(section.Name, "Achievements", StringComparison.OrdinalIgnoreCase));
-                            SetAchievementData(sdtElement.LastChild, section.EntryList);
+                            SetAchievementData(sdtElement.LastChild, section?.EntryList ?? new List<EntryModel>());
                         }
                         else
                         {
