@@ -65,7 +65,7 @@ public class PhotoViewModel : Base.ViewModelBase
                     _localFilePath = Path.Combine(FileSystem.CacheDirectory, result.FileName);
 
                     using Stream sourceStream = await result.OpenReadAsync();
-                    using FileStream localFileStream = File.OpenWrite(_localFilePath);
+                    using FileStream localFileStream = File.Create(_localFilePath);
 
                     await sourceStream.CopyToAsync(localFileStream);
 
@@ -90,7 +90,7 @@ public class PhotoViewModel : Base.ViewModelBase
                         _localFilePath = Path.Combine(FileSystem.CacheDirectory, result.FileName);
 
                         using Stream sourceStream = await result.OpenReadAsync();
-                        using FileStream localFileStream = File.OpenWrite(_localFilePath);
+                        using FileStream localFileStream = File.Create(_localFilePath);
 
                         await sourceStream.CopyToAsync(localFileStream);
 

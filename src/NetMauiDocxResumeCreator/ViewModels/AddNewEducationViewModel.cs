@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Windows.Input;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
@@ -45,9 +46,9 @@ public class AddNewEducationViewModel : ViewModelBase
                 _education.Organization = _organization;
                 _education.Grade = _grade;
                 _education.IsPursuing = _isPursuing;
-                _education.StartDate = _startDate.ToString("MM/dd/yyyy");
+                _education.StartDate = _startDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                 if (!_isPursuing)
-                    _education.EndDate = _endDate.ToString("MM/dd/yyyy");
+                    _education.EndDate = _endDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                 else
                     _education.EndDate = _endDateStr;
 
@@ -68,9 +69,9 @@ public class AddNewEducationViewModel : ViewModelBase
                     !_education.CourseDegree.Equals(_courseDegree) ||
                     !_education.Organization.Equals(_organization) ||
                     !_education.Grade.Equals(_grade) ||
-                    !_education.StartDate.Equals(_startDate.ToString("MM/dd/yyyy")) ||
+                    !_education.StartDate.Equals(_startDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)) ||
                     _education.IsPursuing != _isPursuing ||
-                    (!_isPursuing ? !_education.EndDate.Equals(_endDate.ToString("MM/dd/yyyy")) : false)
+                    (!_isPursuing ? !_education.EndDate.Equals(_endDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)) : false)
                 )
             );
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Input;
 
 using CommunityToolkit.Maui.Converters;
@@ -144,10 +145,10 @@ namespace NetMauiDocxResumeCreator.ViewModels
                         _workExperience.Designation = this.Designation;
                         _workExperience.JobDescription = this.JobDescription;
                         _workExperience.IsCurrentEmployed=this.IsCurrentEmployed;
-                        _workExperience.JoiningDate = this._joiningDate.ToString("MM/dd/yyyy");
+                        _workExperience.JoiningDate = this._joiningDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                         if(!_isCurrentEmployed)
                         {
-                            _workExperience.LeavingDate = this._leavingDate.ToString("MM/dd/yyyy");
+                            _workExperience.LeavingDate = this._leavingDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -166,9 +167,9 @@ namespace NetMauiDocxResumeCreator.ViewModels
                         (!_workExperience.CompanyName.Equals(_companyName))
                         || (!_workExperience.Designation.Equals(_designation))
                         || (!_workExperience.JobDescription.Equals(_jobDescription))
-                        || (!_workExperience.JoiningDate.Equals(_joiningDate.ToString("MM/dd/yyyy")))
+                        || (!_workExperience.JoiningDate.Equals(_joiningDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)))
                         || (_workExperience.IsCurrentEmployed != _isCurrentEmployed)
-                        || (!_isCurrentEmployed ? !_workExperience.LeavingDate.Equals(_leavingDate.ToString("MM/dd/yyyy")) : false)
+                        || (!_isCurrentEmployed ? !_workExperience.LeavingDate.Equals(_leavingDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)) : false)
                         );
                 }
             );
