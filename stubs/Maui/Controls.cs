@@ -115,8 +115,7 @@ namespace Microsoft.Maui.Controls
     // and ".." goes back to the page below, applying its navigation query again.
     public class Shell : Page
     {
-        private readonly List<Page> _stack = new();
-        private readonly Dictionary<Page, IDictionary<string, object>> _queries = new();
+        private readonly List<(Page Page, IDictionary<string, object> Query)> _stack = new();
         // MAUI applies the query again before its animated pop, and the caller goes on when the animation is over.
         private const int PopAnimationMilliseconds = 250;
         private ShellContent _currentItem;
@@ -138,7 +137,6 @@ namespace Microsoft.Maui.Controls
                 {
                     _currentItem = value;
                     _stack.Clear();
-                    _queries.Clear();
                 }
             }
         }
@@ -150,8 +148,8 @@ namespace Microsoft.Maui.Controls
                 lock (_stack)
                 {
                     if (_stack.Count == 0)
-                        _stack.Add(CreatePage(CurrentItem.ContentTemplate.Type));
-                    return _stack[^1];
+                        _stack.Add((CreatePage(CurrentItem.ContentTemplate.Type), null));
+                    return _stack[^1].Page;
                 }
             }
         }
@@ -163,18 +161,15 @@ namespace Microsoft.Maui.Controls
             _ = CurrentPage;
             if (route == "..")
             {
-                Page back = null;
-                IDictionary<string, object> query = null;
+                (Page Page, IDictionary<string, object> Query) back = default;
                 lock (_stack)
                     if (_stack.Count > 1)
                     {
-                        _queries.Remove(_stack[^1]);
                         _stack.RemoveAt(_stack.Count - 1);
                         back = _stack[^1];
-                        _queries.TryGetValue(back, out query);
                     }
-                if (query != null)
-                    ApplyQuery(back, query);
+                if (back.Query != null)
+                    ApplyQuery(back.Page, back.Query);
                 return Task.Delay(PopAnimationMilliseconds);
             }
 
@@ -185,11 +180,7 @@ namespace Microsoft.Maui.Controls
 
             var page = CreatePage(type);
             lock (_stack)
-            {
-                _stack.Add(page);
-                if (parameters != null)
-                    _queries[page] = parameters;
-            }
+                _stack.Add((page, parameters));
             if (parameters != null)
                 ApplyQuery(page, parameters);
             return Task.CompletedTask;
