@@ -552,7 +552,7 @@ namespace NetMauiDocxResumeCreator.Services
             {
                 element.Parent.NextSibling().Remove();
                 element.Parent.NextSibling().Remove();
-                element.Remove();
+                element.Parent.Remove();
             }
             else if(element.Parent.GetType() == typeof(TableCell))
             {
