@@ -33,7 +33,7 @@ public class AchievementViewModel : ViewModelBase
         AddNewCommand = new Command<string>(async (route) =>
         {
             await NavigationService.NavigateToAsync(route, new Dictionary<string, object> { { "AchievementId", _section.Id } });
-        });
+        }, (route) => _section?.Id > 0);
 
         EditCommand = new Command<object>(async (parameters) =>
         {
@@ -83,11 +83,14 @@ public class AchievementViewModel : ViewModelBase
             if (section != null)
             {
                 _section = section;
-                AchievementEntries.Clear();
-                foreach (var entry in section.EntryList)
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    AchievementEntries.Add(entry);
-                }
+                    AchievementEntries.Clear();
+                    foreach (var entry in section.EntryList)
+                    {
+                        AchievementEntries.Add(entry);
+                    }
+                });
             }
             else
             {
@@ -98,9 +101,10 @@ public class AchievementViewModel : ViewModelBase
                 await _repository.SaveItemAsync(_section);
             }
 
-        }).ContinueWith((t) =>
+        }).Unwrap().ContinueWith((t) =>
         {
             UnShowRunningIndicator();
+            MainThread.BeginInvokeOnMainThread(() => ((Command)AddNewCommand).ChangeCanExecute());
         });
     }
 

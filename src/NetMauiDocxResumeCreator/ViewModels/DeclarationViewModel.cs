@@ -44,7 +44,8 @@ namespace NetMauiDocxResumeCreator.ViewModels
                 () =>
                 {
                     return !string.IsNullOrEmpty(_declaration) && 
-                        !_profile.Declaration.Equals(_declaration);
+                        _profile != null &&
+                        !_declaration.Equals(_profile.Declaration);
                 });
 
             CancelCommand = new Command(() => navigationService.PopAsync());

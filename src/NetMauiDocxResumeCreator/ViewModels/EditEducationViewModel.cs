@@ -65,9 +65,9 @@ namespace NetMauiDocxResumeCreator.ViewModels
                         (!_education.CourseDegree.Equals(_courseDegree) ||
                         !_education.Organization.Equals(_organization) ||
                         !_education.Grade.Equals(_grade) ||
-                        !_education.StartDate.Equals(_startDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)) ||
+                        !_startDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture).Equals(_education.StartDate) ||
                         _education.IsPursuing != _isPursuing ||
-                        (!_isPursuing ? !_education.EndDate.Equals(_endDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)) : false));
+                        (!_isPursuing ? !_endDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture).Equals(_education.EndDate) : false));
                 });
 
             CancelCommand = new Command(() => navigationService.PopAsync());

@@ -228,6 +228,10 @@ public class ProfileViewModel : ViewModelBase
         catch (Exception ex)
         {
             Debug.WriteLine(ex.ToString());
+            MainThread.BeginInvokeOnMainThread(() =>
+            {
+                _dialogService.DisplayAlert(NetMauiDocxResumeCreator.Constants.Strings.Info, ex.Message, NetMauiDocxResumeCreator.Constants.Strings.OK);
+            });
         }
 
         return null;
@@ -254,11 +258,19 @@ public class ProfileViewModel : ViewModelBase
         })
             .ContinueWith(t =>
             {
-                Profiles.Clear();
-                foreach (var profile in t.Result)
-                    Profiles.Add(profile);
+                MainThread.BeginInvokeOnMainThread(() =>
+                {
+                    if (t.IsFaulted)
+                        _dialogService.DisplayAlert(NetMauiDocxResumeCreator.Constants.Strings.Info, t.Exception.InnerException.Message, NetMauiDocxResumeCreator.Constants.Strings.OK);
+                    else
+                    {
+                        Profiles.Clear();
+                        foreach (var profile in t.Result)
+                            Profiles.Add(profile);
+                    }
 
-                UnShowRunningIndicator();
+                    UnShowRunningIndicator();
+                });
             });
     }
 

@@ -37,7 +37,10 @@ namespace NetMauiDocxResumeCreator.ViewModels
 
                 }).ContinueWith(t =>
                 {
-                    _signatureString = String.Empty;
+                    if (t.IsFaulted)
+                        MainThread.BeginInvokeOnMainThread(() => dialogService.DisplayAlert(Constants.Strings.Info, t.Exception.InnerException.Message, Constants.Strings.OK));
+                    else
+                        _signatureString = String.Empty;
                     RefreshCanExecute();
                 });
             },()=> string.IsNullOrEmpty(_signatureString) == false);
@@ -59,12 +62,13 @@ namespace NetMauiDocxResumeCreator.ViewModels
             ClearCommand = new Command(() =>
             {
                 Lines.Clear();
+                SignatureString = String.Empty;
             });
         }
 
         private async Task<byte[]> GetBytes()
         {
-            var imageStream = await DrawingView.GetImageStream(Lines, new Size(Width, Height), Colors.White);
+            using var imageStream = await DrawingView.GetImageStream(Lines, new Size(Width, Height), Colors.White);
             byte[] imageBuffer;
             using (var ms = new MemoryStream())
             {

@@ -27,7 +27,7 @@ namespace NetMauiDocxResumeCreator.ViewModels
             AddNewCommand = new Command<string>(async (route) =>
             {
                 await NavigationService.NavigateToAsync(route, new Dictionary<string, object>() { { "SkillId", _section.Id } });
-            });
+            }, (route) => _section?.Id > 0);
 
             EditCommand = new Command<object>(async (parameters) =>
             {
@@ -67,20 +67,24 @@ namespace NetMauiDocxResumeCreator.ViewModels
                 if (skillSection is not null)
                 {
                     _section = skillSection;
-                    SkillEntries.Clear();
-                    foreach (var item in skillSection.EntryList)
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
-                        SkillEntries.Add(item);
-                    }
+                        SkillEntries.Clear();
+                        foreach (var item in skillSection.EntryList)
+                        {
+                            SkillEntries.Add(item);
+                        }
+                    });
                 }
                 else
                 {
                     _section = new() { ProfileId = _profileId, Name = "Skills" };
                     await _repository.SaveItemAsync(_section);
                 }
-            }).ContinueWith(t =>
+            }).Unwrap().ContinueWith(t =>
             {
                 UnShowRunningIndicator();
+                MainThread.BeginInvokeOnMainThread(() => ((Command)AddNewCommand).ChangeCanExecute());
             });
         }
 

@@ -63,12 +63,16 @@ namespace NetMauiDocxResumeCreator.ViewModels
                 return workExperiences;
             }).ContinueWith(t =>
             {
-                WorkExperiences.Clear();
-                foreach (var item in t.Result)
+                var workExperiences = t.Result;
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    WorkExperiences.Add(item);
-                }
-                UnShowRunningIndicator();
+                    WorkExperiences.Clear();
+                    foreach (var item in workExperiences)
+                    {
+                        WorkExperiences.Add(item);
+                    }
+                    UnShowRunningIndicator();
+                });
             });
         }
 

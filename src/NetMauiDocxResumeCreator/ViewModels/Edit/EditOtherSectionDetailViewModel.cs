@@ -94,11 +94,15 @@ namespace NetMauiDocxResumeCreator.ViewModels
                 Name = _section.Name;
                 if (_section.EntryList != null)
                 {
-                    Entries.Clear();
-                    foreach (var item in _section.EntryList)
+                    var entries = _section.EntryList;
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
-                        Entries.Add(item);
-                    }
+                        Entries.Clear();
+                        foreach (var item in entries)
+                        {
+                            Entries.Add(item);
+                        }
+                    });
                 }
                 UnShowRunningIndicator();
             });
