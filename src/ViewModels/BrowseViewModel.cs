@@ -76,11 +76,15 @@ public class BrowseViewModel : ViewModelBase
             return samples.Where(x => x.Length > 0).ToList();
         }).ContinueWith(t =>
         {
-            Items.Clear();
-            foreach (var item in t.Result)
+            var samples = t.Result;
+            MainThread.BeginInvokeOnMainThread(() =>
             {
-                Items.Add(item);
-            }
+                Items.Clear();
+                foreach (var item in samples)
+                {
+                    Items.Add(item);
+                }
+            });
         });
     }
 }

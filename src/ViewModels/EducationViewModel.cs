@@ -62,12 +62,16 @@ namespace NetMauiDocxResumeCreator.ViewModels
                 return educations;
             }).ContinueWith(t =>
             {
-                Educations.Clear();
-                foreach (var item in t.Result)
+                var educations = t.Result;
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    Educations.Add(item);
-                }
-                UnShowRunningIndicator();
+                    Educations.Clear();
+                    foreach (var item in educations)
+                    {
+                        Educations.Add(item);
+                    }
+                    UnShowRunningIndicator();
+                });
             });
         }
 

@@ -30,7 +30,7 @@ public class InterestViewModel : ViewModelBase
         AddNewCommand = new Command<string>(async (route) =>
         {
             await NavigationService.NavigateToAsync(route, new Dictionary<string, object> { { "InterestId", _section.Id } });
-        });
+        }, (route) => _section?.Id > 0);
 
         EditCommand = new Command<object>(async (parameters) =>
         {
@@ -79,11 +79,14 @@ public class InterestViewModel : ViewModelBase
             if (section != null)
             {
                 _section = section;
-                InterestEntries.Clear();
-                foreach (var entry in section.EntryList)
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    InterestEntries.Add(entry);
-                }
+                    InterestEntries.Clear();
+                    foreach (var entry in section.EntryList)
+                    {
+                        InterestEntries.Add(entry);
+                    }
+                });
             }
             else
             {
@@ -94,9 +97,10 @@ public class InterestViewModel : ViewModelBase
                 await _repository.SaveItemAsync(_section);
             }
 
-        }).ContinueWith((t) =>
+        }).Unwrap().ContinueWith((t) =>
         {
             UnShowRunningIndicator();
+            MainThread.BeginInvokeOnMainThread(() => ((Command)AddNewCommand).ChangeCanExecute());
         });
     }
 

@@ -30,7 +30,7 @@ public class LanguageViewModel : Base.ViewModelBase
             {
                 { "LanguageId", _section.Id },
             });
-        });
+        }, (route) => _section?.Id > 0);
 
         EditCommand = new Command<object>(async (parameters) =>
         {
@@ -75,11 +75,14 @@ public class LanguageViewModel : Base.ViewModelBase
                 if (language != null)
                 {
                     _section = language;
-                    LanguageEntries.Clear();
-                    foreach (var entry in language.EntryList)
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
-                        LanguageEntries.Add(entry);
-                    };
+                        LanguageEntries.Clear();
+                        foreach (var entry in language.EntryList)
+                        {
+                            LanguageEntries.Add(entry);
+                        };
+                    });
                 }
                 else
                 {
@@ -88,9 +91,10 @@ public class LanguageViewModel : Base.ViewModelBase
                     _section.Name = "Languages";
                     await _repository.SaveItemAsync(_section);
                 }
-            }).ContinueWith(t =>
+            }).Unwrap().ContinueWith(t =>
             {
                 UnShowRunningIndicator();
+                MainThread.BeginInvokeOnMainThread(() => ((Command)AddNewCommand).ChangeCanExecute());
             });
     }
 

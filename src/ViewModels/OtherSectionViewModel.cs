@@ -102,20 +102,23 @@ public class OtherSectionViewModel : Base.ViewModelBase
          await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, false))
             .ContinueWith(t =>
             {
-                MoreSections.Clear();
                 var sections = t.Result.Where(x =>
                     string.Compare(x.Name.ToLower(), "Skills".ToLower()) != 0 &&
                     string.Compare(x.Name.ToLower(), "Languages".ToLower()) != 0 &&
                     string.Compare(x.Name.ToLower(), "Interests".ToLower()) != 0 &&
-                    string.Compare(x.Name.ToLower(), "Achievements".ToLower()) != 0);
+                    string.Compare(x.Name.ToLower(), "Achievements".ToLower()) != 0).ToList();
 
-                if (sections != null)
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    foreach (var item in sections)
+                    MoreSections.Clear();
+                    if (sections != null)
                     {
-                        MoreSections.Add(item);
+                        foreach (var item in sections)
+                        {
+                            MoreSections.Add(item);
+                        }
                     }
-                }
+                });
 
             }).ContinueWith(t =>
             {

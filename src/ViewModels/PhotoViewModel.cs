@@ -38,7 +38,10 @@ public class PhotoViewModel : Base.ViewModelBase
                     await repository.SaveItemAsync(_profile);
                 }).ContinueWith(t =>
                 {
-                    _localFilePath = string.Empty;
+                    if (t.IsFaulted)
+                        MainThread.BeginInvokeOnMainThread(() => dialogService.DisplayAlert(Strings.Info, t.Exception.InnerException.Message, Strings.OK));
+                    else
+                        _localFilePath = string.Empty;
                     RefreshCanExecute();
                 });
             },

@@ -54,13 +54,17 @@ public class ProjectHistoryViewModel : ViewModelBase
 
         Task.Run(async () => await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, true)).ContinueWith(t =>
         {
-            ProjectHistories.Clear();
-            foreach (ProjectModel ph in t.Result)
+            var projects = t.Result;
+            MainThread.BeginInvokeOnMainThread(() =>
             {
-                ProjectHistories.Add(ph);
-            }
+                ProjectHistories.Clear();
+                foreach (ProjectModel ph in projects)
+                {
+                    ProjectHistories.Add(ph);
+                }
 
-            UnShowRunningIndicator();
+                UnShowRunningIndicator();
+            });
         });
     }
 

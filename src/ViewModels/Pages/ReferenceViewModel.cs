@@ -54,16 +54,20 @@ public class ReferenceViewModel : ViewModelBase
 
         Task.Run(async () => await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, true)).ContinueWith(t =>
         {
-            if (t.Result != null)
+            var references = t.Result;
+            MainThread.BeginInvokeOnMainThread(() =>
             {
-                References.Clear();
-                foreach (ReferenceModel ph in t.Result)
+                if (references != null)
                 {
-                    References.Add(ph);
+                    References.Clear();
+                    foreach (ReferenceModel ph in references)
+                    {
+                        References.Add(ph);
+                    }
                 }
-            }
 
-            UnShowRunningIndicator();
+                UnShowRunningIndicator();
+            });
         });
     }
 
