@@ -1,16 +1,13 @@
 #pragma warning disable 1591
+
 namespace NetMauiDocxResumeCreator {
+	[System.CodeDom.Compiler.GeneratedCodeAttribute ("Xamarin.Android.Build.Tasks", "12.3.99.76")]
 	public partial class Resource {
-		
-		public partial class Style {
-			
-			static Style()
-			{
-				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-			}
-			
-			private Style() { }
+		static Resource()
+		{
+			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 		}
 	}
 }
+
 #pragma warning restore 1591
