@@ -14,8 +14,8 @@ namespace NetMauiDocxResumeCreator
     {
         public static MauiApp CreateMauiApp()
         {
-            var b = MauiApp.CreateBuilder();
-            b.UseMauiApp<App>()
+            var builder = MauiApp.CreateBuilder();
+            builder.UseMauiApp<App>()
                 .UseMauiCommunityToolkit()
                 .ConfigureFonts(fonts =>
                 {
@@ -26,7 +26,7 @@ namespace NetMauiDocxResumeCreator
                 }).RegisterAppServices()
                 .RegisterViewModels()
                 .RegisterViews();
-            return b.Build();
+            return builder.Build();
         }
 
         public static MauiAppBuilder RegisterAppServices(this MauiAppBuilder mauiAppBuilder)

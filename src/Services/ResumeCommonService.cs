@@ -826,7 +826,7 @@ namespace NetMauiDocxResumeCreator.Services
                 {
                     Table itemEntry = secondPartCustomSection.Elements<Table>().First();
                     TableRow lastRow = itemEntry.Descendants<TableRow>().Last();
-                    foreach (var kICustomItem in customSection.EntryList)
+                    foreach (var customItem in customSection.EntryList)
                     {
                         TableRow cloneRow = (TableRow)lastRow.CloneNode(true);
                         foreach (var descendant in cloneRow.Descendants<SdtElement>())
@@ -837,10 +837,10 @@ namespace NetMauiDocxResumeCreator.Services
                                 switch (tagCustomItem)
                                 {
                                     case "CustomItem":
-                                        SetValueInSdtContentBlock(descendant, kICustomItem.Title);
+                                        SetValueInSdtContentBlock(descendant, customItem.Title);
                                         break;
                                     case "CustomItemDesc":
-                                        SetValueInSdtContentBlock(descendant, kICustomItem.Details);
+                                        SetValueInSdtContentBlock(descendant, customItem.Details);
                                         break;
                                 }
                             }
@@ -852,7 +852,7 @@ namespace NetMauiDocxResumeCreator.Services
                 else
                 {
                     SdtBlock itemEntry = secondPartCustomSection.Elements<SdtBlock>().Last();
-                    foreach (var kItemEntry in customSection.EntryList)
+                    foreach (var customItem in customSection.EntryList)
                     {
                         SdtElement cloneEntry = (SdtElement)itemEntry.CloneNode(true);
                         IEnumerable<SdtElement> descendantsCustomSection = cloneEntry.Descendants<SdtElement>();
@@ -864,10 +864,10 @@ namespace NetMauiDocxResumeCreator.Services
                                 switch (tagCustomItem)
                                 {
                                     case "CustomItem":
-                                        SetValueInSdtContentBlock(descendantsCustomItem, kItemEntry.Title);
+                                        SetValueInSdtContentBlock(descendantsCustomItem, customItem.Title);
                                         break;
                                     case "CustomItemDesc":
-                                        SetValueInSdtContentBlock(descendantsCustomItem, kItemEntry.Details);
+                                        SetValueInSdtContentBlock(descendantsCustomItem, customItem.Details);
                                         break;
                                 }
                             }

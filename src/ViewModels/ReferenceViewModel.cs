@@ -60,9 +60,9 @@ public class ReferenceViewModel : ViewModelBase
                 if (references != null)
                 {
                     References.Clear();
-                    foreach (ReferenceModel ph in references)
+                    foreach (ReferenceModel reference in references)
                     {
-                        References.Add(ph);
+                        References.Add(reference);
                     }
                 }
 
