@@ -72,11 +72,10 @@ public class AchievementViewModel : ViewModelBase
     {
         ShowRunningIndicator();
 
-        Task.Run(new Func<Task<List<SectionModel>>>(async () =>
+        Task.Run(async () =>
         {
-            var result = await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, true);
-            return result;
-        })).ContinueWith(async (t) =>
+            return await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, true);
+        }).ContinueWith(async (t) =>
         {
             var section = t.Result.Where(x => string.Compare(x.Name.ToLower(), "Achievements".ToLower()) == 0).FirstOrDefault();
 
@@ -110,10 +109,10 @@ public class AchievementViewModel : ViewModelBase
 
     void DeleteEntry(EntryModel entry)
     {
-        Task.Run(new Func<Task>(async () =>
+        Task.Run(async () =>
         {
             await _repository.DeleteAsync(entry, true);
-        })).Wait();
+        }).Wait();
     }
 
     public ICommand AddNewCommand { get; set; }

@@ -58,8 +58,7 @@ namespace NetMauiDocxResumeCreator.ViewModels
             ShowRunningIndicator();
             Task.Run<List<EducationModel>>(async () =>
             {
-                var educations = await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, recursive: true);
-                return educations;
+                return await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, recursive: true);
             }).ContinueWith(t =>
             {
                 var educations = t.Result;

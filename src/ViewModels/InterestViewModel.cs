@@ -68,11 +68,10 @@ public class InterestViewModel : ViewModelBase
     {
         ShowRunningIndicator();
 
-        Task.Run(new Func<Task<List<SectionModel>>>(async () =>
+        Task.Run(async () =>
         {
-            var result = await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, true);
-            return result;
-        })).ContinueWith(async (t) =>
+            return await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, true);
+        }).ContinueWith(async (t) =>
         {
             var section = t.Result.Where(x => string.Compare(x.Name.ToLower(), "Interests".ToLower()) == 0).FirstOrDefault();
 
@@ -106,10 +105,10 @@ public class InterestViewModel : ViewModelBase
 
     void DeleteEntry(EntryModel entry)
     {
-        Task.Run(new Func<Task>(async () =>
+        Task.Run(async () =>
         {
             await _repository.DeleteAsync(entry, true);
-        })).Wait();
+        }).Wait();
     }
 
     public ICommand AddNewCommand { get; set; }

@@ -35,12 +35,10 @@ public class RenameProfileViewModel : ViewModelBase
             });
         }, () =>
         {
-            bool canExecute = !string.IsNullOrEmpty(_profileName)
+            return !string.IsNullOrEmpty(_profileName)
             && !string.IsNullOrEmpty(_desirePosition)
             && _profile != null
             && (!_profile.ProfileName.Equals(_profileName) || !_profile.DesirePosition.Equals(_desirePosition));
-
-            return canExecute;
         });
         CancelCommand = new Command(() =>
         {

@@ -27,9 +27,8 @@ namespace NetMauiDocxResumeCreator.ViewModels
                 Task.Run(async () =>
                 {
                     var imageBuffer = await GetBytes();
-                    var imageBufferCache = imageBuffer;
-                    _signatureString = Convert.ToBase64String(imageBufferCache);
-                    GestureImageSource = ImageSource.FromStream(() => new MemoryStream(imageBufferCache));
+                    _signatureString = Convert.ToBase64String(imageBuffer);
+                    GestureImageSource = ImageSource.FromStream(() => new MemoryStream(imageBuffer));
 
                     
                     _profile.SignatureImage = _signatureString;
@@ -54,8 +53,7 @@ namespace NetMauiDocxResumeCreator.ViewModels
             DrawingLineCompletedCommand = new Command<IDrawingLine>(async (line) =>
             {
                 var imageBuffer = await GetBytes();
-                var imageBufferCache = imageBuffer;
-                SignatureString = Convert.ToBase64String(imageBufferCache);
+                SignatureString = Convert.ToBase64String(imageBuffer);
 
             });
 

@@ -59,8 +59,7 @@ namespace NetMauiDocxResumeCreator.ViewModels
             ShowRunningIndicator();
             Task.Run<List<SectionModel>>(async () =>
             {
-                var sections = await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, recursive: true);
-                return sections;
+                return await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId, recursive: true);
             }).ContinueWith(async t =>
             {
                 var skillSection = t.Result.Where(x => string.Compare(x.Name.ToLower(), "Skills".ToLower()) == 0).FirstOrDefault();

@@ -59,8 +59,7 @@ namespace NetMauiDocxResumeCreator.ViewModels
             ShowRunningIndicator();
             Task.Run<List<WorkExperienceModel>>(async () =>
             {
-                var workExperiences = await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId,recursive:true);
-                return workExperiences;
+                return await _repository.GetAllWithChildrenAsync(x => x.ProfileId == _profileId,recursive:true);
             }).ContinueWith(t =>
             {
                 var workExperiences = t.Result;
